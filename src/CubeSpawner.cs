@@ -179,8 +179,10 @@ public class CubeSpawner : MonoBehaviour
         isLiveMessagingVisible = true;
         topText.gameObject.SetActive(true);
         topText.text = "Press [U] to display the user manual.";
-        // The history is replaced on every build, so turns from an earlier structure are dropped.
+        // The history and its undo steps are replaced on every build, so turns from an earlier
+        // structure are dropped.
         record = new Stack<string>();
+        StepStack = new Stack<Step>();
 
         // All three spawners are cleared before a new build, so only the new structure remains,
         // whichever spawner builds it.

@@ -141,8 +141,9 @@ public class LinkSpawner : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
             {
                 // Undo pops the last step and reverses it. A mirror undoes itself when applied
                 // again, a position step moves the pool back to its recorded position, and a
-                // rotation is replayed with the negated angle. The record stack is popped
-                // alongside so that the two stay paired. Pop throws if no step was recorded.
+                // rotation, which turned by the opposite sign of its stored angle, is replayed
+                // with the stored angle. The record stack is popped alongside so that the two
+                // stay paired. Pop throws if no step was recorded.
                 CubeSpawner.Step step = _cs.StepStack.Pop();
 
                 switch (step.doType)
@@ -156,7 +157,7 @@ public class LinkSpawner : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
                         _cs.ShowAxisLines(step.controllerP);
                         break;
                     case CubeSpawner.StepDoType.rotation:
-                        step.controllerL.RotatePosition(step.doAxis, -step.targetAngle, step.controllerP);
+                        step.controllerL.RotatePosition(step.doAxis, step.targetAngle, step.controllerP);
                         break;
                 }
 

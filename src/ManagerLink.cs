@@ -573,8 +573,9 @@ public class ManagerLink : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
                             _cs.ShowAxisLines(s.controllerP);
                             break;
                         case CubeSpawner.StepDoType.rotation:
-                            // Turns back by the negated angle, around the same axis and pool.
-                            s.controllerM.RotatePosition(s.doAxis, -s.targetAngle, s.controllerP);
+                            // The turn went by the opposite sign of the stored angle, so the stored
+                            // angle turns it back, around the same axis and pool.
+                            s.controllerM.RotatePosition(s.doAxis, s.targetAngle, s.controllerP);
                             break;
                     }
                     

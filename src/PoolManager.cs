@@ -501,9 +501,9 @@ public class PoolManager : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
                         _cs.ShowAxisLines(step.controllerP);
                         break;
                     case CubeSpawner.StepDoType.rotation:
-                        // A rotation is undone by turning by the negated stored angle about the
-                        // same axis.
-                        step.controllerP.RotateAngle(step.doAxis, -step.targetAngle);
+                        // The turn went by the opposite sign of the stored angle, so turning by the
+                        // stored angle about the same axis undoes it.
+                        step.controllerP.RotateAngle(step.doAxis, step.targetAngle);
                         break;
                 }
                 // The record line is popped together with the step, so the visible record stays
