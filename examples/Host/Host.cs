@@ -194,13 +194,14 @@ public static class Host
     private static string Show(string prefix)
     {
         var output = new StringBuilder();
+        Camera camera = Camera.main;
         foreach (Transform t in UnityEngine.Object.FindObjectsByType<Transform>(FindObjectsInactive.Exclude, FindObjectsSortMode.None))
         {
             if (!t.name.StartsWith(prefix))
             {
                 continue;
             }
-            Vector3 s = Camera.main.WorldToScreenPoint(t.position);
+            Vector3 s = camera.WorldToScreenPoint(t.position);
             output.Append($"{t.name} position {t.position} rotation {t.rotation.eulerAngles} scale {t.localScale}");
             output.Append(string.Format(CultureInfo.InvariantCulture, " screen ({0:0}, {1:0})", s.x, s.y));
             Color[] colors = t.GetComponent<MeshFilter>()?.mesh?.colors ?? new Color[0];
