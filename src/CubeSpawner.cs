@@ -463,6 +463,8 @@ public class CubeSpawner : MonoBehaviour
         {
             axisLine.SetActive(false);
         }
+        // As in ShowAxisLines, no rotation can be applied until an axis is picked again.
+        rotationAxis = Vector3.zero;
         // The deepest spawner that holds parts clears the selection. The order is the reverse of
         // the one used to pick the strategy at build time.
         if (linkSpawner.Count() > 0)
