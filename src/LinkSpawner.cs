@@ -443,8 +443,9 @@ public class LinkSpawner : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
             _cs.mouseText.text = "";
 
             _cs.linkSpawner.GetNext();
-            // GetNext may leave the selected link without a fully set selected manager, and these
-            // lines assume it is set. If LINKS is empty, SelectedLink stays null and this throws.
+            // Reaction(-1) rebuilds the link and clears its selected manager, so the last line passes
+            // a missing manager on as no selection. If LINKS is empty, SelectedLink stays null and
+            // this throws.
             if (!_cs.linkSpawner.SelectedLink.LOCK)
             {
                 _cs.linkSpawner.SelectedLink.Reaction(-1);
@@ -456,7 +457,7 @@ public class LinkSpawner : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
                 _cs.waitSize = 10;
             }
 
-            _cs.ShowAxisLines(_cs.linkSpawner.SelectedLink.SelectedManager.SelectedPool);
+            _cs.ShowAxisLines(_cs.linkSpawner.SelectedLink.SelectedManager == null ? null : _cs.linkSpawner.SelectedLink.SelectedManager.SelectedPool);
         }
     }
 
@@ -802,14 +803,15 @@ public class LinkSpawner : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
         if (!LOCK && Count() > 0)
         {
             int c = 0;
-            // The counter goes up only for unlocked links, so the index it enqueues matches the
-            // link's position in LINKS only while every earlier link is unlocked as well.
+            // The counter goes up for every link, so the index it enqueues for an unlocked link is
+            // that link's position in LINKS.
             foreach (ManagerLink nle in LINKS)
             {
                 if (!nle.LOCK)
                 {
-                    noLagging.Enqueue(new NoLagging { doreaction = c++ });
+                    noLagging.Enqueue(new NoLagging { doreaction = c });
                 }
+                c++;
             }
 
             // TargetSelected is a stack, so the entries for LINKS[0] are pushed last and run
