@@ -39,8 +39,8 @@ public class CubePool : MonoBehaviour
     private string _configurationstring = "1";
     /// <summary>
     /// One entry per comma-separated shell count in the configuration string. getFaceCharge reads
-    /// entries 0 to levelnumber-2, so the string needs at least levelnumber-1 entries for levels
-    /// above 1.
+    /// entries 0 to levelnumber-2, and counts an inner level past the last entry as holding no
+    /// electrons.
     /// </summary>
     private int[] confArray = new int[1] { 1 };
     // Mapping to atomic orbit
@@ -2242,7 +2242,7 @@ public class CubePool : MonoBehaviour
             {
                 // Takes half of each inner shell's count over one face's cubes, also in integers.
                 // For example, 8 electrons at limit 16 gives 4/16 = 0.
-                int charge = (int)(confArray[i - 1] / 2) / limit;
+                int charge = (int)((i - 1 < confArray.Length ? confArray[i - 1] : 0) / 2) / limit;
                 _projectioncharge += $"level ${i} average projection charge: -{charge}/3 e\r\n";
                 projectioncharge += charge;
             }

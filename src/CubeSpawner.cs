@@ -623,9 +623,9 @@ public class CubeSpawner : MonoBehaviour
     public class WaitUpdateRule : IUpdateRule
     {
         private CubeSpawner _cs;
-        private CubePool _selectedCube;
+        private System.Func<CubePool> _selectedCube;
 
-        public WaitUpdateRule(CubeSpawner cs, CubePool selectedCube = null)
+        public WaitUpdateRule(CubeSpawner cs, System.Func<CubePool> selectedCube = null)
         {
             _cs = cs;
             _selectedCube = selectedCube;
@@ -642,7 +642,7 @@ public class CubeSpawner : MonoBehaviour
                 if (_cs.waitSize == 9)
                 {
                     _cs.waitSize--;
-                    _cs.ShowAxisLines(_selectedCube);
+                    _cs.ShowAxisLines(_selectedCube?.Invoke());
                 }
                 // Decrements by two per frame, so 10 steps 10, 8, 6, 4, 2, 0 and never equals 9;
                 // the branch above runs only if waitSize is set to an odd value such as 9, which

@@ -63,7 +63,7 @@ public class PoolManager : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
     {
         _rules = new List<CubeSpawner.IUpdateRule>();
 
-        _rules.Add(new CubeSpawner.WaitUpdateRule(cs, SelectedPool));
+        _rules.Add(new CubeSpawner.WaitUpdateRule(cs, () => SelectedPool));
         _rules.Add(new CubeSpawner.LockUpdateRule(cs));
         _rules.Add(new CubeSpawner.LineRotationUpdateRule(cs, new LineRotationStrategy(cs)));
         _rules.Add(new ForReactionUpdateRule(cs));
