@@ -120,12 +120,12 @@ public static class Host
             case "show":
                 return Show(w.Length > 1 ? w[1] : "");
             case "wait":
-                int frames = w.Length > 1 ? int.Parse(w[1]) : 1;
-                for (int i = 0; i < frames; i++)
+                var output = new StringBuilder();
+                for (int i = w.Length > 1 ? int.Parse(w[1]) : 1; i > 0; i--)
                 {
-                    Frame(new KeyCode[0]);
+                    output.Append(Frame(new KeyCode[0]));
                 }
-                return Changes();
+                return output.ToString();
             case "select":
                 spawner.numberDropdown.value = int.Parse(w[1]);
                 break;
