@@ -1,36 +1,40 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class LinkSpawnerTests
 {
-    // Runs frames until the condition holds; false when it still does not after the limit.
-    private static bool Frames(Func<bool> done, int limit)
+    [Fact]
+    public void AChainGetsOneLinkAFrame()
     {
-        for (int i = 0; i < limit && !done(); i++)
-        {
-            Host.Run("wait");
-        }
-        return done();
+        CubeSpawner cs = Host.Load();
+        Host.Run("select 23");
+        Host.Run("floor 2");
+        Host.Run("confirm");
+        Assert.Single(cs.linkSpawner.LINKS);
+        Host.Run("wait");
+        Assert.Equal(2, cs.linkSpawner.Count());
+
+        Host.Run("wait 8");
+
+        Assert.Equal(8, cs.linkSpawner.Count());
+        Assert.Equal("1.dATP", cs.linkSpawner.LINKS[0].Title);
+        Assert.Equal("2.dGTP", cs.linkSpawner.LINKS[7].Title);
     }
 
     [Fact]
     public void AfterOneLinkReactsEnterCompletesTheChain()
     {
-        CubeSpawner cs = Host.Load();
-        LinkSpawner ls = cs.linkSpawner;
-        Host.Run("select 19");
-        Host.Run("confirm");
+        LinkSpawner ls = Scene.Build(19).linkSpawner;
         Host.Run("wait 10");
 
         // L's frame as CubeSpawner.Update runs it, but letting an exception through.
         Input.SetFrame(new[] { KeyCode.L });
         ls.Execute();
-        Assert.True(Frames(() => ls.LINKS[0].LOCK, 1000));
+        Assert.True(Scene.Frames(() => ls.LINKS[0].LOCK, 1000));
         Host.Run("wait 10");
         Host.Run("key Return");
 
-        Assert.True(Frames(() => ls.LINKS.All(l => l.LOCK) && ls.TargetSelected.Count == 0 && ls.noLagging.Count == 0, 2000));
+        Assert.True(Scene.Frames(() => ls.LINKS.All(l => l.LOCK) && ls.TargetSelected.Count == 0 && ls.noLagging.Count == 0, 2000));
     }
 }

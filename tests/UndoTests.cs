@@ -1,28 +1,22 @@
 using System;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class UndoTests
 {
-    private static Transform Cube(string name) =>
-        UnityEngine.Object.FindObjectsByType<Transform>(FindObjectsInactive.Exclude, FindObjectsSortMode.None).First(t => t.name == name);
-
     [Fact]
     public void UndoTurnsABlockBackWhereItWas()
     {
-        CubeSpawner cs = Host.Load();
-        Host.Run("select 2");
-        Host.Run("confirm");
+        CubeSpawner cs = Scene.Build(2);
         Host.Run("key N");
         Host.Run("key A");
         Assert.Contains("top text: 1.H:forward:45", Host.Run("key KeypadPlus"));
         Host.Run("wait 50");
-        Assert.NotEqual(1, Math.Abs(Cube("1.H_0").rotation.w), 3);
+        Assert.NotEqual(1, Math.Abs(Scene.Named("1.H_0").rotation.w), 3);
 
         Host.Run("key B");
 
-        Assert.Equal(1, Math.Abs(Cube("1.H_0").rotation.w), 4);
+        Assert.Equal(1, Math.Abs(Scene.Named("1.H_0").rotation.w), 4);
         Assert.Empty(cs.record);
         Assert.Empty(cs.StepStack);
     }
@@ -30,9 +24,7 @@ public class UndoTests
     [Fact]
     public void ANewBuildStartsANewUndoStack()
     {
-        CubeSpawner cs = Host.Load();
-        Host.Run("select 2");
-        Host.Run("confirm");
+        CubeSpawner cs = Scene.Build(2);
         Host.Run("key N");
         Host.Run("key W");
         Assert.Single(cs.StepStack);
@@ -45,5 +37,21 @@ public class UndoTests
 
         Assert.Empty(cs.record);
         Assert.Empty(cs.StepStack);
+    }
+
+    [Fact]
+    public void UndoPutsARecordedBlockBack()
+    {
+        CubeSpawner cs = Scene.Build(2);
+        Host.Run("key N");
+        Assert.Contains("top text: 1.H:(-5, 0, -25)", Host.Run("key W"));
+        Vector3 spot = Camera.main.WorldToScreenPoint(new Vector3(10, 0, 0));
+        Host.Run($"drag {spot.x} {spot.y}");
+        Scene.Near(new Vector3(10, 0, 0), cs.poolManager.SelectedPool.GetTransformPosition());
+
+        Host.Run("key B");
+
+        Scene.Near(new Vector3(-5, 0, -25), cs.poolManager.SelectedPool.GetTransformPosition());
+        Assert.Empty(cs.record);
     }
 }
