@@ -21,7 +21,7 @@ public static class Host
         "[W] record the block   [F] record every manager   [B] undo\n" +
         "drag: move   wheel: raise, or zoom   arrows: turn the view";
 
-    private static readonly Dictionary<Type, MethodInfo> updates = new Dictionary<Type, MethodInfo>();
+    private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
     private static readonly Dictionary<string, (bool shown, string text)> screen = new Dictionary<string, (bool, string)>();
     private static CubeSpawner spawner;
 
@@ -87,16 +87,17 @@ public static class Host
         return component;
     }
 
+    // Calls the method by name on every active script, as the player loop does; an exception is
+    // logged and the loop goes on.
     private static void Call(string method)
     {
         foreach (MonoBehaviour script in UnityEngine.Object.FindObjectsByType<MonoBehaviour>(FindObjectsInactive.Exclude, FindObjectsSortMode.None))
         {
-            Type type = script.GetType();
-            if (!updates.TryGetValue(type, out MethodInfo update))
+            var key = (script.GetType(), method);
+            if (!methods.TryGetValue(key, out MethodInfo m))
             {
-                update = updates[type] = type.GetMethod("Update", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                m = methods[key] = key.Item1.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             }
-            MethodInfo m = method == "Update" ? update : type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             try
             {
                 m?.Invoke(script, null);
