@@ -15,7 +15,6 @@ namespace UnityEngine
     {
         private int[] indices = new int[0];
         private MeshTopology topology = MeshTopology.Triangles;
-        private Vector3[] normals = new Vector3[0];
 
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public Color[] colors { get; set; } = new Color[0];
@@ -33,19 +32,9 @@ namespace UnityEngine
             this.topology = topology;
         }
 
-        // Each vertex gets the summed face normals of the triangles that use it.
+        // Nothing is lit or rendered here, so no normals are kept.
         public void RecalculateNormals()
         {
-            normals = new Vector3[vertices.Length];
-            int[] t = triangles;
-            for (int i = 0; i + 2 < t.Length; i += 3)
-            {
-                Vector3 n = Vector3.Cross(vertices[t[i + 1]] - vertices[t[i]], vertices[t[i + 2]] - vertices[t[i]]);
-                normals[t[i]] += n;
-                normals[t[i + 1]] += n;
-                normals[t[i + 2]] += n;
-            }
-            normals = normals.Select(n => n == Vector3.zero ? n : n.normalized).ToArray();
         }
     }
 
