@@ -470,7 +470,7 @@ public class CubePool : MonoBehaviour
                 if (_g > 0)
                 {
                     checkersG = new int[_g][,,];
-                    for (int i = 0; i < _g; ++i)
+                    for (int i = 1; i <= _g; ++i)
                     {
                         switch (i)
                         {
@@ -527,7 +527,7 @@ public class CubePool : MonoBehaviour
                             case 16:
                                 checkersR[15 - _g] = FirstElectron3(15, levelCount);
                                 checkersB[15 - _g] = Mirror(checkersR[15 - _g]);
-                                if (_g == 8)
+                                if (_g == 15)
                                 {
                                     stop = true;
                                 }
@@ -535,7 +535,7 @@ public class CubePool : MonoBehaviour
                             case 15:
                                 checkersR[14 - _g] = FirstElectron3(11, levelCount);
                                 checkersB[14 - _g] = Mirror(checkersR[14 - _g]);
-                                if (_g == 8)
+                                if (_g == 14)
                                 {
                                     stop = true;
                                 }
@@ -543,7 +543,7 @@ public class CubePool : MonoBehaviour
                             case 14:
                                 checkersR[13 - _g] = FirstElectron3(7, levelCount);
                                 checkersB[13 - _g] = Mirror(checkersR[13 - _g]);
-                                if (_g == 8)
+                                if (_g == 13)
                                 {
                                     stop = true;
                                 }
@@ -551,7 +551,7 @@ public class CubePool : MonoBehaviour
                             case 13:
                                 checkersR[12 - _g] = FirstElectron3(3, levelCount);
                                 checkersB[12 - _g] = Mirror(checkersR[12 - _g]);
-                                if (_g == 8)
+                                if (_g == 12)
                                 {
                                     stop = true;
                                 }
@@ -559,7 +559,7 @@ public class CubePool : MonoBehaviour
                             case 12:
                                 checkersR[11 - _g] = FirstElectron3(13, levelCount);
                                 checkersB[11 - _g] = Mirror(checkersR[11 - _g]);
-                                if (_g == 8)
+                                if (_g == 11)
                                 {
                                     stop = true;
                                 }
@@ -567,7 +567,7 @@ public class CubePool : MonoBehaviour
                             case 11:
                                 checkersR[10 - _g] = FirstElectron3(9, levelCount);
                                 checkersB[10 - _g] = Mirror(checkersR[10 - _g]);
-                                if (_g == 8)
+                                if (_g == 10)
                                 {
                                     stop = true;
                                 }
@@ -575,7 +575,7 @@ public class CubePool : MonoBehaviour
                             case 10:
                                 checkersR[9 - _g] = FirstElectron3(5, levelCount);
                                 checkersB[9 - _g] = Mirror(checkersR[9 - _g]);
-                                if (_g == 8)
+                                if (_g == 9)
                                 {
                                     stop = true;
                                 }
@@ -683,11 +683,12 @@ public class CubePool : MonoBehaviour
         {
             foreach (CustomCube oldCube in cubes)
             {
-                Destroy(oldCube);
+                Destroy(oldCube.gameObject);
             }
         }
         // Re-create cube
         cubes = new List<CustomCube>();
+        cubeIDs = new HashSet<string>();
         GameObject cube0 = Instantiate(objectPrefab);
         cube0.SetActive(true);
         var customCube0 = cube0.GetComponent<CustomCube>();
@@ -2243,7 +2244,7 @@ public class CubePool : MonoBehaviour
                 // Takes half of each inner shell's count over one face's cubes, also in integers.
                 // For example, 8 electrons at limit 16 gives 4/16 = 0.
                 int charge = (int)((i - 1 < confArray.Length ? confArray[i - 1] : 0) / 2) / limit;
-                _projectioncharge += $"level ${i} average projection charge: -{charge}/3 e\r\n";
+                _projectioncharge += $"level {i} average projection charge: -{charge}/3 e\r\n";
                 projectioncharge += charge;
             }
             _projectioncharge += "\r\n";

@@ -137,13 +137,13 @@ public class LinkSpawner : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
 
         public bool IsMatch()
         {
-            if (Input.GetKeyDown(KeyCode.B) && _cs.linkSpawner.SelectedLink!=null && _cs.linkSpawner.SelectedLink.SelectedManager!=null && _cs.linkSpawner.SelectedLink.SelectedManager.SelectedPool!=null)
+            if (Input.GetKeyDown(KeyCode.B) && _cs.StepStack.Count > 0 && _cs.linkSpawner.SelectedLink!=null && _cs.linkSpawner.SelectedLink.SelectedManager!=null && _cs.linkSpawner.SelectedLink.SelectedManager.SelectedPool!=null)
             {
                 // Undo pops the last step and reverses it. A mirror undoes itself when applied
                 // again, a position step moves the pool back to its recorded position, and a
                 // rotation, which turned by the opposite sign of its stored angle, is replayed
                 // with the stored angle. The record stack is popped alongside so that the two
-                // stay paired. Pop throws if no step was recorded.
+                // stay paired. With no step recorded the key is ignored.
                 CubeSpawner.Step step = _cs.StepStack.Pop();
 
                 switch (step.doType)
@@ -644,9 +644,10 @@ public class LinkSpawner : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
 
         public bool IsMatch()
         {
-            // Mirroring needs a chosen axis. Any axis other than forward or right is labelled "up"
-            // in the record.
-            if (Input.GetKeyDown(KeyCode.I) && _cs.linkSpawner.SelectedLink!=null && _cs.linkSpawner.SelectedLink.SelectedManager!=null && _cs.linkSpawner.SelectedLink.SelectedManager.SelectedPool!=null && _cs.rotationAxis!=Vector3.zero)
+            // Mirroring needs a chosen axis, and the selected link or manager locked, as the
+            // mirror acts only then. Any axis other than forward or right is labelled "up" in the
+            // record.
+            if (Input.GetKeyDown(KeyCode.I) && _cs.linkSpawner.SelectedLink!=null && _cs.linkSpawner.SelectedLink.SelectedManager!=null && _cs.linkSpawner.SelectedLink.SelectedManager.SelectedPool!=null && _cs.rotationAxis!=Vector3.zero && (_cs.linkSpawner.SelectedLink.LOCK || _cs.linkSpawner.SelectedLink.SelectedManager.LOCK))
             {
                 string rotationPlane = "up";
                 if (_cs.rotationAxis == Vector3.forward)
@@ -947,12 +948,15 @@ public class LinkSpawner : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
     }
     public void Destroy()
     { //切換物件時清除
-        // The lock is cleared so that a newly created set can run Reaction again. Calling this
-        // with no links does nothing, which also leaves LOCK unchanged.
+        // The lock is cleared so that a newly created set can run Reaction again, and queued
+        // creations, reactions and scripted selections go with the old links. Calling this with
+        // no links does nothing, which also leaves LOCK unchanged.
         if (Count() > 0)
         {
             LOCK = false;
             selectedPF = null;
+            noLagging.Clear();
+            TargetSelected.Clear();
             foreach (ManagerLink l in LINKS)
             {
                 l.Destroy();

@@ -391,8 +391,9 @@ public class ManagerLink : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
         {
             if (Input.GetKeyDown(KeyCode.I))
             {
-                // A zero rotationAxis means no axis is chosen, so the key is ignored.
-                if (_cs.managerLink.SelectedManager != null && _cs.managerLink.SelectedManager.SelectedPool != null && _cs.rotationAxis != Vector3.zero)
+                // The key is ignored when no axis is chosen (a zero rotationAxis), and when neither
+                // the compound nor the selected manager is locked, since nothing mirrors then.
+                if (_cs.managerLink.SelectedManager != null && _cs.managerLink.SelectedManager.SelectedPool != null && _cs.rotationAxis != Vector3.zero && (_cs.managerLink.LOCK || _cs.managerLink.SelectedManager.LOCK))
                 {
                     // Any axis other than forward or right is recorded as "up", including non-unit
                     // axes.
@@ -554,9 +555,9 @@ public class ManagerLink : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
         {
             if (Input.GetKeyDown(KeyCode.B))
             {
-                if (_cs.managerLink.SelectedManager != null && _cs.managerLink.SelectedManager.SelectedPool != null)
+                // With no step recorded the key is ignored.
+                if (_cs.managerLink.SelectedManager != null && _cs.managerLink.SelectedManager.SelectedPool != null && _cs.StepStack.Count > 0)
                 {
-                    // Expects StepStack to hold a step for every "b" press.
                     CubeSpawner.Step s = _cs.StepStack.Pop();
                     switch (s.doType)
                     {
@@ -1389,6 +1390,9 @@ public class ManagerLink : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
         if (Count() > 0)
         {
             LOCK = false;
+            // A reaction still playing goes with the old managers.
+            startR = false;
+            TargetAnglesPosition.Clear();
             selectedCompound = null;
             foreach (PoolManager p in managers)
             {

@@ -387,8 +387,8 @@ public class PoolManager : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
     }
 
     /// <summary>
-    /// On I, mirrors the group about the selected block along the current rotation axis, then
-    /// records the step so B can undo it.
+    /// On I, while LOCK is set, mirrors the group about the selected block along the current
+    /// rotation axis, then records the step so B can undo it.
     /// </summary>
     private class I_DownUpdateRule : CubeSpawner.IUpdateRule
     {
@@ -401,8 +401,9 @@ public class PoolManager : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
 
         public bool IsMatch()
         {
-            // A zero rotation axis has no mirror plane, so the rule does not match then.
-            if (Input.GetKeyDown(KeyCode.I) && _cs.poolManager.SelectedPool != null && _cs.rotationAxis != Vector3.zero)
+            // A zero rotation axis has no mirror plane, and Mirroring does nothing while LOCK is
+            // clear, so the rule does not match then.
+            if (Input.GetKeyDown(KeyCode.I) && _cs.poolManager.SelectedPool != null && _cs.rotationAxis != Vector3.zero && _cs.poolManager.LOCK)
             {
                 // The record label defaults to "up" and is replaced only for the exact forward or
                 // right unit axes. Any other non-zero axis is therefore recorded as "up".
@@ -468,7 +469,7 @@ public class PoolManager : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
 
     /// <summary>
     /// On B, undoes the most recent recorded step and drops its record line. This needs a selected
-    /// block, even though the step carries its own target block.
+    /// block, even though the step carries its own target block, and is ignored with no step.
     /// </summary>
     private class B_DownUpdateRule : CubeSpawner.IUpdateRule
     {
@@ -481,7 +482,7 @@ public class PoolManager : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
 
         public bool IsMatch()
         {
-            if (Input.GetKeyDown(KeyCode.B) && _cs.poolManager.SelectedPool != null)
+            if (Input.GetKeyDown(KeyCode.B) && _cs.poolManager.SelectedPool != null && _cs.StepStack.Count > 0)
             {
                 CubeSpawner.Step step = _cs.StepStack.Pop();
                 switch (step.doType)

@@ -23,6 +23,22 @@ public class LinkSpawnerTests
     }
 
     [Fact]
+    public void ANewBuildDropsTheQueuesOfAReactionStillPlaying()
+    {
+        LinkSpawner ls = Scene.Build(19).linkSpawner;
+        Host.Run("wait 5");
+        Host.Run("key P");
+        Host.Run("key Return");
+        Host.Run("wait 30");
+        Assert.NotEmpty(ls.TargetSelected);
+
+        Host.Run("confirm");
+
+        Assert.Empty(ls.TargetSelected);
+        Assert.All(ls.noLagging, n => Assert.Equal(-1, n.doreaction));
+    }
+
+    [Fact]
     public void AfterOneLinkReactsEnterCompletesTheChain()
     {
         LinkSpawner ls = Scene.Build(19).linkSpawner;

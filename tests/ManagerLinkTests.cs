@@ -30,6 +30,22 @@ public class ManagerLinkTests
     }
 
     [Fact]
+    public void ANewBuildDropsAReactionStillPlaying()
+    {
+        CubeSpawner cs = Scene.Build(15);
+        ManagerLink l = cs.managerLink;
+        Host.Run("key P");
+        Host.Run("key Return");
+        Host.Run("wait 30");
+        Assert.NotEmpty(l.TargetAnglesPosition);
+
+        Host.Run("confirm");
+
+        Assert.False(l.startR);
+        Assert.Empty(l.TargetAnglesPosition);
+    }
+
+    [Fact]
     public void MSelectsTheNextMoleculeAndStartsItsReaction()
     {
         CubeSpawner cs = Scene.Build(15);

@@ -40,6 +40,27 @@ public class UndoTests
     }
 
     [Fact]
+    public void NoStepIsRecordedOrUndoneWhereNothingActs()
+    {
+        foreach (int entry in new[] { 2, 15, 19 })
+        {
+            CubeSpawner cs = Scene.Build(entry);
+            Host.Run("wait 10");
+            Host.Run("key N");
+            Host.Run("key A");
+
+            // Unlocked, I mirrors nothing, so it records nothing.
+            Host.Run("key I");
+            Assert.Empty(cs.StepStack);
+
+            // B with no step is ignored, and the frame goes on to turn the view.
+            float view = Camera.main.transform.position.x;
+            Host.Run("key B LeftArrow");
+            Assert.NotEqual(view, Camera.main.transform.position.x);
+        }
+    }
+
+    [Fact]
     public void UndoPutsARecordedBlockBack()
     {
         CubeSpawner cs = Scene.Build(2);
