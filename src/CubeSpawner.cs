@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static CubeSpawner;
 
 public class CubeSpawner : MonoBehaviour
 {
@@ -65,7 +64,7 @@ public class CubeSpawner : MonoBehaviour
         rotation
     }
 
-    private IStrategy S;
+    private IStrategy strategy;
 
     void Awake()
     {
@@ -275,15 +274,15 @@ public class CubeSpawner : MonoBehaviour
         // empty.
         if (poolManager.Count() > 0)
         {
-            S = poolManager;
+            strategy = poolManager;
         }
         else if (managerLink.Count() > 0)
         {
-            S = managerLink;
+            strategy = managerLink;
         }
         else
         {
-            S = linkSpawner;
+            strategy = linkSpawner;
         }
 
         isMenuVisible = false;
@@ -296,7 +295,7 @@ public class CubeSpawner : MonoBehaviour
     {
         try
         {
-            S?.Execute();
+            strategy?.Execute();
         }
         catch
         {
@@ -386,29 +385,29 @@ public class CubeSpawner : MonoBehaviour
 
     public void RecordAngle()
     {
-        string y = "up";
+        string axisName = "up";
         if (rotationAxis == Vector3.forward)
         {
-            y = "forward";
+            axisName = "forward";
         }
         else if (rotationAxis == Vector3.right)
         {
-            y = "right";
+            axisName = "right";
         }
 
         // The active strategy must derive from IRecordSource, or this cast throws.
-        IRecordSource i = (IRecordSource)S;
+        IRecordSource source = (IRecordSource)strategy;
         // The history entry is pushed before the step is shown, so ShowRecord displays the text
         // with this turn already included.
-        record.Push($"{i.IDstring}:{y}:{targetAngle}");
+        record.Push($"{source.IDstring}:{axisName}:{targetAngle}");
         // The number of ':' separated parts in the ID shows how deep the selection is nested. One
         // part records only the pool, two add its manager, and three add the link as well.
-        switch (i.IDstring.Split(':').Length)
+        switch (source.IDstring.Split(':').Length)
         {
             case 1:
                 ShowRecord(new Step()
                 {
-                    controllerP = i.RecordPool,
+                    controllerP = source.RecordPool,
                     doType = StepDoType.rotation,
                     doAxis = rotationAxis,
                     targetAngle = targetAngle
@@ -417,8 +416,8 @@ public class CubeSpawner : MonoBehaviour
             case 2:
                 ShowRecord(new Step()
                 {
-                    controllerP = i.RecordPool,
-                    controllerM = i.RecordManager,
+                    controllerP = source.RecordPool,
+                    controllerM = source.RecordManager,
                     doType = StepDoType.rotation,
                     doAxis = rotationAxis,
                     targetAngle = targetAngle
@@ -427,9 +426,9 @@ public class CubeSpawner : MonoBehaviour
             case 3:
                 ShowRecord(new Step()
                 {
-                    controllerP = i.RecordPool,
-                    controllerM = i.RecordManager,
-                    controllerL = i.RecordLink,
+                    controllerP = source.RecordPool,
+                    controllerM = source.RecordManager,
+                    controllerL = source.RecordLink,
                     doType = StepDoType.rotation,
                     doAxis = rotationAxis,
                     targetAngle = targetAngle
@@ -592,25 +591,25 @@ public class CubeSpawner : MonoBehaviour
             // Each press cycles the axis forward → right → up → forward. The zero axis falls into
             // the last branch, so the first press after selection picks forward (Z). Only the line
             // that matches the new axis stays visible.
-            string y = "";
+            string lineName = "";
             if (_cs.rotationAxis == Vector3.forward)
             {
-                y = "AxisLineX";
+                lineName = "AxisLineX";
                 _cs.rotationAxis = Vector3.right;
             }
             else if (_cs.rotationAxis == Vector3.right)
             {
-                y = "AxisLineY";
+                lineName = "AxisLineY";
                 _cs.rotationAxis = Vector3.up;
             }
             else
             {
-                y = "AxisLineZ";
+                lineName = "AxisLineZ";
                 _cs.rotationAxis = Vector3.forward;
             }
             foreach (GameObject axisLine in _cs.axisLines)
             {
-                axisLine.SetActive((axisLine.name == y) ? true : false);
+                axisLine.SetActive(axisLine.name == lineName);
             }
         }
     }
@@ -654,7 +653,7 @@ public class CubeSpawner : MonoBehaviour
         }
     }
 
-    public class LockUpdateRule : CubeSpawner.IUpdateRule
+    public class LockUpdateRule : IUpdateRule
     {
         private CubeSpawner _cs;
 
