@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using static CustomCube;
 
 /// <summary>
 /// Manages the cubes of one orbital block, builds the face-path tables that drive the moving colour
@@ -197,7 +196,7 @@ public class CubePool : MonoBehaviour
             // cubes.
             float boundary2 = 0.5f - _levelnumber;
             float boundary1 = 0.5f + _levelnumber;
-            for (float x = boundary1, ci = boundary2; ci < boundary1; ++ci)
+            for (float x = boundary2; x < boundary1; ++x)
             {
                 for (float y = boundary2; y < boundary1; ++y)
                 {
@@ -206,7 +205,7 @@ public class CubePool : MonoBehaviour
                         // The x offset is the outer loop and z the inner, so cube index =
                         // xi*side^2 + yi*side + zi. Draw and every table builder rely on this
                         // order to find edge and face cubes.
-                        AddCubeToPool(position, ci, y, z, cubeSize);
+                        AddCubeToPool(position, x, y, z, cubeSize);
                     }
                 }
             }
@@ -1953,25 +1952,25 @@ public class CubePool : MonoBehaviour
     /// (SumStep 8, MaxStep 6), 2 becomes 6, 6 becomes 2, and 1 becomes 7, which wraps to 1. Zero
     /// stays zero, so faces off the path stay off it.
     /// </summary>
-    private int _switch(int array)
+    private int _switch(int position)
     {
         // 值为0则不是电子站位
-        if (0 == array)
+        if (0 == position)
         {
-            return array;
+            return position;
         }
         // 倒转值
-        array = SumStep - array;
+        position = SumStep - position;
         // 正好越级切换，则指向下一层级
-        if (array > MaxStep)
+        if (position > MaxStep)
         {
             // 在（ma,si]空间里倒对称后指向同个值
-            return array % MaxStep;
+            return position % MaxStep;
         }
         // 再同个层级区间
         else
         {
-            return array;
+            return position;
         }
     }
 
@@ -2243,7 +2242,7 @@ public class CubePool : MonoBehaviour
             {
                 // Takes half of each inner shell's count over one face's cubes, also in integers.
                 // For example, 8 electrons at limit 16 gives 4/16 = 0.
-                int charge = (int)((i - 1 < confArray.Length ? confArray[i - 1] : 0) / 2) / limit;
+                int charge = (i - 1 < confArray.Length ? confArray[i - 1] : 0) / 2 / limit;
                 _projectioncharge += $"level {i} average projection charge: -{charge}/3 e\r\n";
                 projectioncharge += charge;
             }
@@ -2271,8 +2270,7 @@ public class CubePool : MonoBehaviour
         {
             return Vector3.zero;
         }
-        var cube = cubes[0];
-        return cube.transform.position;
+        return cubes[0].transform.position;
     }
 
     /// <summary>
