@@ -688,12 +688,12 @@ public class PoolManager : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
             // added to IDsCubePool, so GetElementByName and the fulcrum pick can never find them.
             case "voxel'":
                 int i;
-                CubePool tool;
+                CubePool pool;
                 for (i = 0; i < 4; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create(i.ToString(), "0", 0, 0, ' ', 0, new(i * 20 - 35, 0, 0), false);
-                    this.pools.Add(tool);
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create(i.ToString(), "0", 0, 0, ' ', 0, new(i * 20 - 35, 0, 0), false);
+                    this.pools.Add(pool);
                 }
                 // Blocks 1 to 3 start by turning 45 degrees about up, right and forward, one after
                 // another. Since TargetAngles is played from the end, block 3 turns first. These
@@ -708,7 +708,7 @@ public class PoolManager : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
                 CubePool element = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
                 // The last argument passed to CubePool.Create is true only when a level of 0 or
                 // more was given; the default of -1 passes false.
-                element.Create("He", "2", 0, 1, 's', 1, partment(0,1,0,level,levelH), level > -1);
+                element.Create("He", "2", 0, 1, 's', 1, PoolPosition(0,1,0,level,levelH), level > -1);
                 this.pools.Add(element);
                 // IDsCubePool uses a HashSet as its key. HashSet keeps the default reference
                 // equality, so each block's own cubeIDs set is its key, and a lookup needs a
@@ -718,433 +718,433 @@ public class PoolManager : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
             case "hydrogen":
                 for (i = 0; i < 2; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
                     // Atom names are built as "number.element" counting from 1, for example "1.H"
                     // and "2.H". Reaction looks these names up by ID, so changing the format here
                     // would break those lookups.
-                    tool.Create((i + 1) + ".H", "1", 1, 0, 's', 1, partment(i, 2, 0, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool.Create((i + 1) + ".H", "1", 1, 0, 's', 1, PoolPosition(i, 2, 0, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 break;
             case "oxygen":
                 for (i = 0; i < 2; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 2, partment(i, 2, 0, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 2, PoolPosition(i, 2, 0, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 break;
             case "nitrogen":
                 for (i = 0; i < 2; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".N", "2, 5", 3, 1, 'p', 2, partment(i, 2, 0, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".N", "2, 5", 3, 1, 'p', 2, PoolPosition(i, 2, 0, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 break;
             case "water":
                 for (i = 0; i < 2; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, partment(i, 2, 0, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, PoolPosition(i, 2, 0, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
-                CubePool tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                // A lone atom of a group uses partment with i = 0 and n = 1, which centers it at x
-                // = 0. Its row index j = 1 places it on a different z row from the atoms of row 0.
-                tool2.Create("1.O", "2, 6", 2, 2, 'p', 3, partment(0, 1, 1, level, levelH), level > -1);
-                this.pools.Add(tool2);
-                IDsCubePool[tool2.cubeIDs] = tool2;
+                CubePool pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                // A lone atom of a group uses PoolPosition with i = 0 and n = 1, which centers it at
+                // x = 0. Its row index j = 1 places it on a different z row from the atoms of row 0.
+                pool2.Create("1.O", "2, 6", 2, 2, 'p', 3, PoolPosition(0, 1, 1, level, levelH), level > -1);
+                this.pools.Add(pool2);
+                IDsCubePool[pool2.cubeIDs] = pool2;
                 break;
             case "carbon oxide":
                 for (i = 0; i < 2; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 2, partment(i, 2, 0, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 2, PoolPosition(i, 2, 0, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
-                tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                tool.Create("1.C", "2, 4", 4, 0, 'p', 2, partment(0, 1, 1, level, levelH), level > -1);
-                this.pools.Add(tool);
-                IDsCubePool[tool.cubeIDs] = tool;
+                pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                pool.Create("1.C", "2, 4", 4, 0, 'p', 2, PoolPosition(0, 1, 1, level, levelH), level > -1);
+                this.pools.Add(pool);
+                IDsCubePool[pool.cubeIDs] = pool;
                 break;
             case "phosphoric acid":
                 for (i = 0; i < 3; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, partment(i, 3, 0, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, PoolPosition(i, 3, 0, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 for (i = 0; i < 4; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 3, partment(i, 4, 1, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 3, PoolPosition(i, 4, 1, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
-                tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                tool2.Create("1.P", "2, 8, 5", 3, 1, 'p', 3, partment(0, 1, 2, level, levelH), level > -1);
-                this.pools.Add(tool2);
-                IDsCubePool[tool2.cubeIDs] = tool2;
+                pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                pool2.Create("1.P", "2, 8, 5", 3, 1, 'p', 3, PoolPosition(0, 1, 2, level, levelH), level > -1);
+                this.pools.Add(pool2);
+                IDsCubePool[pool2.cubeIDs] = pool2;
                 break;
             case "phosphoric acid'":
                 for (i = 0; i < 3; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 3, partment(i, 3, 0, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 3, PoolPosition(i, 3, 0, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
-                tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                tool.Create("1.P", "2, 8, 5", 3, 1, 'p', 3, partment(0, 1, 1, level, levelH), level > -1);
-                this.pools.Add(tool);
-                IDsCubePool[tool.cubeIDs] = tool;
+                pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                pool.Create("1.P", "2, 8, 5", 3, 1, 'p', 3, PoolPosition(0, 1, 1, level, levelH), level > -1);
+                this.pools.Add(pool);
+                IDsCubePool[pool.cubeIDs] = pool;
                 break;
             case "phosphoric acid3":
                 for (i = 0; i < 4; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, partment(i, 4, 0, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, PoolPosition(i, 4, 0, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 for (i = 0; i < 9; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 3, partment(i, 9, 1, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 3, PoolPosition(i, 9, 1, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
                 for (i = 0; i < 3; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".P", "2, 8, 5", 3, 1, 'p', 3, partment(i, 3, 2, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".P", "2, 8, 5", 3, 1, 'p', 3, PoolPosition(i, 3, 2, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 break;
             case "glucose":
                 for (i = 0; i < 12; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, partment(i, 12, 0, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, PoolPosition(i, 12, 0, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 for (i = 0; i < 6; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 3, partment(i, 6, 1, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 3, PoolPosition(i, 6, 1, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
                 for (i = 0; i < 6; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, partment(i, 6, 2, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, PoolPosition(i, 6, 2, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 break;
             case "adenine":
                 for (i = 0; i < 5; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, partment(i, 5, 0, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, PoolPosition(i, 5, 0, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 for (i = 0; i < 5; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".N", "2, 5", 3, 1, 'p', 3, partment(i, 5, 1, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".N", "2, 5", 3, 1, 'p', 3, PoolPosition(i, 5, 1, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
                 for (i = 0; i < 5; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, partment(i, 5, 2, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, PoolPosition(i, 5, 2, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 break;
             case "adenine'":
             case "adenine''":
                 for (i = 0; i < 4; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, partment(i, 4, 1, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, PoolPosition(i, 4, 1, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 for (i = 0; i < 5; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".N", "2, 5", 3, 1, 'p', 3, partment(i, 5, 2, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".N", "2, 5", 3, 1, 'p', 3, PoolPosition(i, 5, 2, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
                 for (i = 0; i < 5; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, partment(i, 5, 0, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, PoolPosition(i, 5, 0, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 break;
             case "thymine":
                 for (i = 0; i < 6; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, partment(i, 6, 0, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, PoolPosition(i, 6, 0, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 for (i = 0; i < 2; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 3, partment(i, 2, 1, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 3, PoolPosition(i, 2, 1, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
                 for (i = 0; i < 2; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".N", "2, 5", 3, 1, 'p', 3, partment(i, 2, 2, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".N", "2, 5", 3, 1, 'p', 3, PoolPosition(i, 2, 2, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 for (i = 0; i < 5; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, partment(i, 5, 3, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, PoolPosition(i, 5, 3, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
                 break;
             case "thymine'":
                 for (i = 0; i < 5; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, partment(i, 5, 0, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, PoolPosition(i, 5, 0, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 for (i = 0; i < 2; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 3, partment(i, 2, 1, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 3, PoolPosition(i, 2, 1, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
                 for (i = 0; i < 2; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".N", "2, 5", 3, 1, 'p', 3, partment(i, 2, 2, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".N", "2, 5", 3, 1, 'p', 3, PoolPosition(i, 2, 2, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 for (i = 0; i < 5; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, partment(i, 5, 3, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, PoolPosition(i, 5, 3, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
                 break;
             case "cytosine":
                 for (i = 0; i < 5; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, partment(i, 5, 0, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, PoolPosition(i, 5, 0, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
-                tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                tool2.Create("1.O", "2, 6", 2, 2, 'p', 3, partment(0, 1, 1, level, levelH), level > -1);
-                this.pools.Add(tool2);
-                IDsCubePool[tool2.cubeIDs] = tool2;
+                pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                pool2.Create("1.O", "2, 6", 2, 2, 'p', 3, PoolPosition(0, 1, 1, level, levelH), level > -1);
+                this.pools.Add(pool2);
+                IDsCubePool[pool2.cubeIDs] = pool2;
                 for (i = 0; i < 3; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".N", "2, 5", 3, 1, 'p', 3, partment(i, 3, 2, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".N", "2, 5", 3, 1, 'p', 3, PoolPosition(i, 3, 2, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 for (i = 0; i < 4; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, partment(i, 4, 3, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, PoolPosition(i, 4, 3, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
                 break;
             case "cytosine'":
                 for (i = 0; i < 4; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, partment(i, 4, 0, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, PoolPosition(i, 4, 0, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
-                tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                tool2.Create("1.O", "2, 6", 2, 2, 'p', 3, partment(0, 1, 1, level, levelH), level > -1);
-                this.pools.Add(tool2);
-                IDsCubePool[tool2.cubeIDs] = tool2;
+                pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                pool2.Create("1.O", "2, 6", 2, 2, 'p', 3, PoolPosition(0, 1, 1, level, levelH), level > -1);
+                this.pools.Add(pool2);
+                IDsCubePool[pool2.cubeIDs] = pool2;
                 for (i = 0; i < 3; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".N", "2, 5", 3, 1, 'p', 3, partment(i, 3, 2, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".N", "2, 5", 3, 1, 'p', 3, PoolPosition(i, 3, 2, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 for (i = 0; i < 4; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, partment(i, 4, 3, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, PoolPosition(i, 4, 3, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
                 break;
             case "guanine":
                 for (i = 0; i < 5; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, partment(i, 5, 0, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, PoolPosition(i, 5, 0, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
-                tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                tool2.Create("1.O", "2, 6", 2, 2, 'p', 3, partment(0, 1, 1, level, levelH), level > -1);
-                this.pools.Add(tool2);
-                IDsCubePool[tool2.cubeIDs] = tool2;
+                pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                pool2.Create("1.O", "2, 6", 2, 2, 'p', 3, PoolPosition(0, 1, 1, level, levelH), level > -1);
+                this.pools.Add(pool2);
+                IDsCubePool[pool2.cubeIDs] = pool2;
                 for (i = 0; i < 5; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".N", "2, 5", 3, 1, 'p', 3, partment(i, 5, 2, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".N", "2, 5", 3, 1, 'p', 3, PoolPosition(i, 5, 2, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 for (i = 0; i < 5; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, partment(i, 5, 3, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, PoolPosition(i, 5, 3, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
                 break;
             case "guanine'":
                 for (i = 0; i < 4; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, partment(i, 4, 0, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, PoolPosition(i, 4, 0, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
-                tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                tool2.Create("1.O", "2, 6", 2, 2, 'p', 3, partment(0, 1, 1, level, levelH), level > -1);
-                this.pools.Add(tool2);
-                IDsCubePool[tool2.cubeIDs] = tool2;
+                pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                pool2.Create("1.O", "2, 6", 2, 2, 'p', 3, PoolPosition(0, 1, 1, level, levelH), level > -1);
+                this.pools.Add(pool2);
+                IDsCubePool[pool2.cubeIDs] = pool2;
                 for (i = 0; i < 5; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".N", "2, 5", 3, 1, 'p', 3, partment(i, 5, 2, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".N", "2, 5", 3, 1, 'p', 3, PoolPosition(i, 5, 2, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 for (i = 0; i < 5; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, partment(i, 5, 3, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, PoolPosition(i, 5, 3, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
                 break;
             case "deoxyribose":
                 for (i = 0; i < 10; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, partment(i, 10, 0, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, PoolPosition(i, 10, 0, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 for (i = 0; i < 4; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 3, partment(i, 4, 1, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 3, PoolPosition(i, 4, 1, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
                 for (i = 0; i < 5; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, partment(i, 5, 2, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, PoolPosition(i, 5, 2, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
                 break;
             case "deoxyribose'":
                 for (i = 0; i < 8; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, partment(i, 8, 0, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, PoolPosition(i, 8, 0, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 for (i = 0; i < 4; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 3, partment(i, 4, 1, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 3, PoolPosition(i, 4, 1, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
                 for (i = 0; i < 5; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, partment(i, 5, 2, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, PoolPosition(i, 5, 2, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
                 break;
             case "deoxyribose''":
                 for (i = 0; i < 7; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, partment(i, 7, 0, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool.Create((i + 1) + ".H", "1", 1, 0, 's', 2, PoolPosition(i, 7, 0, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 for (i = 0; i < 2; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 3, partment(i, 2, 1, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".O", "2, 6", 2, 2, 'p', 3, PoolPosition(i, 2, 1, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
                 for (i = 0; i < 5; i++)
                 {
-                    tool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
-                    tool2.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, partment(i, 5, 2, level, levelH), level > -1);
-                    this.pools.Add(tool2);
-                    IDsCubePool[tool2.cubeIDs] = tool2;
+                    pool2 = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool2.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, PoolPosition(i, 5, 2, level, levelH), level > -1);
+                    this.pools.Add(pool2);
+                    IDsCubePool[pool2.cubeIDs] = pool2;
                 }
                 break;
             case "buckminsterfullerene":
                 for (i = 0; i < 30; i++)
                 {
-                    tool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
+                    pool = Object.Instantiate(objectPoolPrefab).GetComponent<CubePool>();
                     // All 30 carbons are laid out as if n were 5, so the x positions keep growing
                     // with i and are not centered on the row.
-                    tool.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, partment(i, 5, 2, level, levelH), level > -1);
-                    this.pools.Add(tool);
-                    IDsCubePool[tool.cubeIDs] = tool;
+                    pool.Create((i + 1) + ".C", "2, 4", 4, 0, 'p', 3, PoolPosition(i, 5, 2, level, levelH), level > -1);
+                    this.pools.Add(pool);
+                    IDsCubePool[pool.cubeIDs] = pool;
                 }
                 break;
 
@@ -1159,7 +1159,7 @@ public class PoolManager : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
     /// <param name="j">池物件的索引</param>
     /// <param name="level">池管理器的等級</param>
     /// <returns>返回池物件的位置向量</returns>
-    private Vector3 partment(int i, int n, int j, int level, int levelH)
+    private Vector3 PoolPosition(int i, int n, int j, int level, int levelH)
     {
         // The half-width of the row, so that spacing atoms 10 apart is symmetric about 0. For
         // example, with n = 3 the atoms sit at x = -10, 0 and 10.
@@ -1173,7 +1173,7 @@ public class PoolManager : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
         }
         else
         {
-            j = (j = j + 1) * -5;
+            j = (j + 1) * -5;
         }
         // A levelH of -1 marks the 3D layout and is treated as height 0 here. The caller still
         // keeps the -1, and Reaction uses it to decide whether to rebuild.
