@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -122,13 +121,13 @@ public class ManagerLink : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
         {
             // Every manager with queued turns advances one step in the same frame, so the
             // compounds turn side by side.
-            foreach (PoolManager Compound in _cs.managerLink.MANAGERS)
+            foreach (PoolManager compound in _cs.managerLink.MANAGERS)
             {
-                int count = Compound.TargetAngles.Count;
+                int count = compound.TargetAngles.Count;
                 if (count > 0)
                 {
                     // Works on the last entry only, so TargetAngles is used as a stack.
-                    RotateToTargetAngle(Compound, count - 1);
+                    RotateToTargetAngle(compound, count - 1);
                     // 7 marks "a turn happened this frame". It is cut to 6 right away, so the next
                     // frame can still go on to the move-and-turn stage.
                     _cs.waitSize = 7;
@@ -665,7 +664,7 @@ public class ManagerLink : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
         }
     }
     // PDB 結構管理器
-    public Boolean LOCK;// 鎖定（全部）
+    public bool LOCK;// 鎖定（全部）
     private PoolManager selectedCompound;// 所選擇的管理器
     /// <summary>
     /// True while a scripted reaction runs. It blocks another Reaction and is cleared when the last
@@ -704,7 +703,7 @@ public class ManagerLink : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
         // Resets the cycling index so GetNext starts at manager 0.
         _index = 0;
         managers = new List<PoolManager>();
-        PoolManager _comP;
+        PoolManager compound;
         // ids run 0,1,2… in creation order. Reaction's managers[i] and nameIndex[i] depend on this
         // exact order per case.
         int id = 0;
@@ -714,202 +713,202 @@ public class ManagerLink : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
             case "buckminsterfullerene":
                 for (int i = 0; i < 2; i++)
                 {
-                    _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                    _comP.Create(string.Format("{0}.buckminsterfullerene", i + 1), id++, levelH);
-                    managers.Add(_comP);
+                    compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                    compound.Create(string.Format("{0}.buckminsterfullerene", i + 1), id++, levelH);
+                    managers.Add(compound);
                 }
                 break;
             case "ATP":
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.adenine'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.deoxyribose'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.phosphoric acid3", id++, levelH);
-                managers.Add(_comP);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.adenine'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.deoxyribose'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.phosphoric acid3", id++, levelH);
+                managers.Add(compound);
                 break;
             case "dATP":
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.adenine'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.deoxyribose''", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.phosphoric acid'", id++, levelH);
-                managers.Add(_comP);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.adenine'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.deoxyribose''", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.phosphoric acid'", id++, levelH);
+                managers.Add(compound);
                 break;
             case "TTP":
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.thymine'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.deoxyribose'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.phosphoric acid3", id++, levelH);
-                managers.Add(_comP);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.thymine'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.deoxyribose'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.phosphoric acid3", id++, levelH);
+                managers.Add(compound);
                 break;
             case "dTTP":
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.thymine'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.deoxyribose''", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.phosphoric acid'", id++, levelH);
-                managers.Add(_comP);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.thymine'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.deoxyribose''", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.phosphoric acid'", id++, levelH);
+                managers.Add(compound);
                 break;
             case "CTP":
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.cytosine'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.deoxyribose'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.phosphoric acid3", id++, levelH);
-                managers.Add(_comP);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.cytosine'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.deoxyribose'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.phosphoric acid3", id++, levelH);
+                managers.Add(compound);
                 break;
             case "dCTP":
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.cytosine'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.deoxyribose''", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.phosphoric acid'", id++, levelH);
-                managers.Add(_comP);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.cytosine'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.deoxyribose''", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.phosphoric acid'", id++, levelH);
+                managers.Add(compound);
                 break;
             case "GTP":
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.guanine'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.deoxyribose'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.phosphoric acid3", id++, levelH);
-                managers.Add(_comP);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.guanine'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.deoxyribose'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.phosphoric acid3", id++, levelH);
+                managers.Add(compound);
                 break;
             case "dGTP":
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.guanine'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.deoxyribose''", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.phosphoric acid'", id++, levelH);
-                managers.Add(_comP);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.guanine'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.deoxyribose''", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.phosphoric acid'", id++, levelH);
+                managers.Add(compound);
                 break;
             case "DNA A-T":
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.adenine''", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.deoxyribose''", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.phosphoric acid'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("2.deoxyribose''", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("2.phosphoric acid'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.thymine'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("3.deoxyribose''", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("3.phosphoric acid'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("4.deoxyribose''", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("4.phosphoric acid'", id++, levelH);
-                managers.Add(_comP);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.adenine''", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.deoxyribose''", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.phosphoric acid'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("2.deoxyribose''", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("2.phosphoric acid'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.thymine'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("3.deoxyribose''", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("3.phosphoric acid'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("4.deoxyribose''", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("4.phosphoric acid'", id++, levelH);
+                managers.Add(compound);
                 break;
             case "DNA A-T'":
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.adenine''", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.deoxyribose''", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.phosphoric acid'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.thymine'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("2.deoxyribose''", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("2.phosphoric acid'", id++, levelH);
-                managers.Add(_comP);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.adenine''", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.deoxyribose''", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.phosphoric acid'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.thymine'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("2.deoxyribose''", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("2.phosphoric acid'", id++, levelH);
+                managers.Add(compound);
                 break;
             case "DNA C-G":
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.cytosine'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.deoxyribose''", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.phosphoric acid'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("2.deoxyribose''", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("2.phosphoric acid'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.guanine'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("3.deoxyribose''", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("3.phosphoric acid'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("4.deoxyribose''", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("4.phosphoric acid'", id++, levelH);
-                managers.Add(_comP);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.cytosine'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.deoxyribose''", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.phosphoric acid'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("2.deoxyribose''", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("2.phosphoric acid'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.guanine'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("3.deoxyribose''", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("3.phosphoric acid'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("4.deoxyribose''", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("4.phosphoric acid'", id++, levelH);
+                managers.Add(compound);
                 break;
             case "DNA C-G'":
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.cytosine'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.deoxyribose''", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.phosphoric acid'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("1.guanine'", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("2.deoxyribose''", id++, levelH);
-                managers.Add(_comP);
-                _comP = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
-                _comP.Create("2.phosphoric acid'", id++, levelH);
-                managers.Add(_comP);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.cytosine'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.deoxyribose''", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.phosphoric acid'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("1.guanine'", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("2.deoxyribose''", id++, levelH);
+                managers.Add(compound);
+                compound = Instantiate(objectManagerPrefab).GetComponent<PoolManager>();
+                compound.Create("2.phosphoric acid'", id++, levelH);
+                managers.Add(compound);
                 break;
         }
     }// 用化合物名稱建立
