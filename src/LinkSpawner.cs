@@ -11,7 +11,7 @@ public class LinkSpawner : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
     public List<ManagerLink> LINKS;
     public GameObject objectLinkPrefab;
     public bool LOCK;
-    private ManagerLink selectedPF;
+    private ManagerLink selectedLink;
     private int _floorNumber;
     private int _index;
 
@@ -173,7 +173,7 @@ public class LinkSpawner : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
     { //readonly
         get
         {
-            return selectedPF;
+            return selectedLink;
         }
     }
     /// <summary>
@@ -182,8 +182,8 @@ public class LinkSpawner : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
     /// </summary>
     public void ForcedSelect(ManagerLink leader = null, PoolManager key = null, CubePool center = null)
     {
-        if (selectedPF != null) selectedPF.ForcedSelect(null, null);
-        selectedPF = leader;
+        if (selectedLink != null) selectedLink.ForcedSelect(null, null);
+        selectedLink = leader;
         if (leader != null) leader.ForcedSelect(key, center);
     }
 
@@ -789,14 +789,14 @@ public class LinkSpawner : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
         {
             _index = 0;
         }
-        selectedPF = LINKS[_index++];
-        if (selectedPF.SelectedManager==null)
+        selectedLink = LINKS[_index++];
+        if (selectedLink.SelectedManager==null)
         {
-            selectedPF.GetNext();
+            selectedLink.GetNext();
         }
-        if (selectedPF.SelectedManager.SelectedPool==null)
+        if (selectedLink.SelectedManager.SelectedPool==null)
         {
-            selectedPF.SelectedManager.GetNext();
+            selectedLink.SelectedManager.GetNext();
         }
     }
     public void Reaction()
@@ -954,7 +954,7 @@ public class LinkSpawner : CubeSpawner.IRecordSource, CubeSpawner.IStrategy
         if (Count() > 0)
         {
             LOCK = false;
-            selectedPF = null;
+            selectedLink = null;
             noLagging.Clear();
             TargetSelected.Clear();
             foreach (ManagerLink l in LINKS)
